@@ -284,6 +284,7 @@ public class InputManager : MonoBehaviour
                                     {
                                         CancelInvoke("SpawnPointIndicator");
                                         lineGO = hit.collider.gameObject;
+                                        InvokeRepeating("SpawnPointIndicator", 0f, 0.2f);
                                     }
                                 }
                             }

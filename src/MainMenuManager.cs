@@ -1840,7 +1840,7 @@ public class MainMenuManager : MonoBehaviour {
 		if(clickedButton == ClickedButton.lavaDamage)
 		{
 			upgradeCurrentValue.text = UpgradeController.GetLavaDamage().ToString();
-			upgradeNextValue.text = UpgradeController.GetLavaSpecial().ToString();
+			upgradeNextValue.text = UpgradeController.GetLavaDamageNext().ToString();
 			upgradeCostValue.text = UpgradeController.CalcLavaDamagePrice().ToString();
 		}
 
@@ -1851,7 +1851,7 @@ public class MainMenuManager : MonoBehaviour {
 		upgradePropertiesName.text = Localization.Get ("UpgradeDamageTxt");
 		upgradeDescLabel.text = Localization.Get (UpgradeController.lavaDamageDesc);
 		upgradeCurrentValue.text = UpgradeController.GetLavaDamage().ToString();
-		upgradeNextValue.text = UpgradeController.GetLavaSpecial().ToString();
+		upgradeNextValue.text = UpgradeController.GetLavaDamageNext().ToString();
 		upgradeCostValue.text = UpgradeController.CalcLavaDamagePrice().ToString();
 		upgradeUnitIcon.spriteName = "LavaIcon";
 		upgradeMoneyIcon.spriteName = "Coin";

@@ -32,6 +32,12 @@ public static class PlayerProperties {
         InGame,
     }
 
+    public enum Weapons{
+        Crossbow,
+        Catapult,
+        Tower,
+    }
+
     public static string language="ENGLISH";
 
     public static int selectedWeapon=0;
