@@ -1,9 +1,9 @@
 // Builds the scene "MainMenu" (level 0) in code, as Unity would load it from the scene file: the camera,
 // the menu UI that MainMenuManager reads, the kept singletons (WebSettings, GPGSManager, StoreManager,
 // AdManager, WaveCalculator) each on its own object, and the stretched background.
+using System;
 using System.Collections.Generic;
 using System.IO;
-using System;
 using UnityEngine;
 
 public static class MainMenuScene
@@ -91,7 +91,7 @@ public static class MainMenuScene
 
         // Enter menu.
         menu.enterMenu = Make("enterMenu", root);
-        menu.rateCoin = Make("rateCoin", menu.enterMenu.gameObject);
+        menu.rateCoin = Make("rateCoin", menu.enterMenu);
         menu.backgroundBorder = Make("backgroundBorder", root);
 
         // Popups over every menu.
@@ -99,6 +99,7 @@ public static class MainMenuScene
         menu.musicIcon = Sprite("musicIcon", menu.settingsPanel);
         menu.soundEffectIcon = Sprite("soundEffectIcon", menu.settingsPanel);
         menu.languageSelection = Add<UIPopupList>("languageSelection", menu.settingsPanel);
+        menu.languageSelection.gameObject.AddComponent<LanguageSelection>();
         menu.playerNamePanel = Make("playerNamePanel", root, false);
         menu.playerNameInput = Add<UIInput>("playerNameInput", menu.playerNamePanel);
         menu.loadingPanel = Make("loadingPanel", root, false);
@@ -133,6 +134,7 @@ public static class MainMenuScene
         menu.upgradeMenu = upgrade;
         menu.playerName = Label("playerName", upgrade, -500, 320);
         menu.playerNameInputUpgradeMenu = Add<UIInput>("playerNameInputUpgradeMenu", upgrade, -500, 320);
+        menu.playerNameInputUpgradeMenu.label = menu.playerName;
         menu.coinLabel = Label("coinLabel", upgrade, 200, 320);
         menu.jewelLabel = Label("jewelLabel", upgrade, 400, 320);
         menu.levelLabel = Label("levelLabel", upgrade, -300, 320);
@@ -266,11 +268,13 @@ public static class MainMenuScene
         string[] names = { "Spider", "Wolf", "Snail", "Bee", "Minator", "Indian", "MotherSpider", "OneEyed", "DragonflyMan" };
         for (int i = 0; i < 9; i++)
         {
-            UISprite entry = Sprite("monsterUI" + i, selection, 0, -2000);
-            entry.width = 150;
-            entry.height = 100;
+            // An entry holds its sprite (sized to the panel by the menu) and the child "Spider".
+            GameObject entry = Make("monsterUI" + i, selection, 0, -2000);
+            UISprite sprite = Sprite("monsterUISprites" + i, entry);
+            sprite.width = 150;
+            sprite.height = 100;
             // The child "Spider" shows the monster: a looping idle clip named after it.
-            GameObject spider = Make("Spider", entry.gameObject);
+            GameObject spider = Make("Spider", entry);
             tk2dSpriteAnimationClip idle = new tk2dSpriteAnimationClip();
             idle.name = names[i] + "Idle";
             idle.frames = new tk2dSpriteAnimationFrame[] { new tk2dSpriteAnimationFrame() };
@@ -278,8 +282,8 @@ public static class MainMenuScene
             animated.anim = spider.AddComponent<tk2dSpriteAnimation>();
             animated.anim.clips = new tk2dSpriteAnimationClip[] { idle };
             animated.Play();
-            menu.monsterUI.Add(entry.gameObject);
-            menu.monsterUISprites.Add(entry);
+            menu.monsterUI.Add(entry);
+            menu.monsterUISprites.Add(sprite);
         }
 
         menu.monsterInfoPanel = Make("monsterInfoPanel", selection, false);

@@ -108,7 +108,15 @@ public static class Program
                 continue;
             }
             object[] arguments = info.GetParameters().Length == 0 ? new object[0] : new object[] { Find(objectName) };
-            info.Invoke(script, arguments);
+            try
+            {
+                info.Invoke(script, arguments);
+            }
+            catch (TargetInvocationException e)
+            {
+                // As in the engine, an exception in a button's handler is logged and play goes on.
+                Debug.LogError(e.InnerException);
+            }
             Player.Frame();
             return;
         }
@@ -172,7 +180,7 @@ public static class Program
     {
         StringBuilder text = new StringBuilder("scene: " + Application.loadedLevelName + "\n");
         List<GameObject> active = Player.Objects.Where(go => go.activeInHierarchy).ToList();
-        foreach (GameObject go in active.Where(go => go.name.EndsWith("Panel") || go.name.EndsWith("Menu")))
+        foreach (GameObject go in active.Where(go => (go.name.EndsWith("Panel") || go.name.EndsWith("Menu")) && Visible(go)))
         {
             text.Append("[" + go.name + "]\n");
         }
@@ -201,6 +209,13 @@ public static class Program
                 sprite.CurrentClip != null ? sprite.CurrentClip.name : "-", screen.x, screen.y, Health(go)));
         }
         return text.ToString();
+    }
+
+    /// <summary>A panel faded out to alpha 0 stays active but is not seen.</summary>
+    static bool Visible(GameObject go)
+    {
+        UIPanel panel = go.GetComponent<UIPanel>();
+        return panel == null || panel.alpha > 0f;
     }
 
     static string Health(GameObject go)

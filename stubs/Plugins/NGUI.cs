@@ -159,13 +159,47 @@ public class UIButton : UIButtonColor
 // NGUI's UIInput: a text field; value is the typed text.
 public class UIInput : MonoBehaviour
 {
-    public string value = "";
+    public UILabel label;
+    [SerializeField] string mValue = "";
+
+    // What is typed shows in the input's label.
+    public string value
+    {
+        get { return mValue; }
+        set
+        {
+            mValue = value;
+            if (label != null)
+            {
+                label.text = value;
+            }
+        }
+    }
 }
 
 // NGUI's UIPopupList: a drop-down; value is the chosen item.
 public class UIPopupList : MonoBehaviour
 {
     public string value = "";
+}
+
+// NGUI's LanguageSelection: on a UIPopupList, it switches Localization to the language picked there.
+public class LanguageSelection : MonoBehaviour
+{
+    UIPopupList list;
+
+    void Awake()
+    {
+        list = GetComponent<UIPopupList>();
+    }
+
+    void Update()
+    {
+        if (list.value != Localization.language)
+        {
+            Localization.language = list.value;
+        }
+    }
 }
 
 // NGUI's UIPanel: a group of widgets with a common alpha.

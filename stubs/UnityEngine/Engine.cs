@@ -458,7 +458,7 @@ namespace UnityEngine
             }
             if (w is WWW)
             {
-                return ((WWW)w).isDone;
+                return ((WWW)w).Finish();
             }
             if (w is Coroutine)
             {
@@ -641,6 +641,14 @@ namespace UnityEngine
             }
         }
 
+        // A behaviour whose object is destroyed before its first frame (a duplicate singleton that
+        // destroys itself in Awake) gets no Start, as in the engine.
+        static bool DestroyDue(MonoBehaviour mb)
+        {
+            return destroys.Exists(d => d.time <= time
+                && (ReferenceEquals(d.target, mb) || ReferenceEquals(d.target, mb.gameObject)));
+        }
+
         public static void Frame()
         {
             frameCount++;
@@ -669,7 +677,7 @@ namespace UnityEngine
 
             ForEachBehaviour(mb =>
             {
-                if (!mb.started && mb.awoken)
+                if (!mb.started && mb.awoken && !DestroyDue(mb))
                 {
                     mb.started = true;
                     SendMessage(mb, "Start");

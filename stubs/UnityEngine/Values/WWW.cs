@@ -9,10 +9,11 @@ namespace UnityEngine
         private volatile bool done;
         private string body = string.Empty;
         private string failure;
+        private readonly System.Threading.Tasks.Task request;
 
         public WWW(string url)
         {
-            System.Threading.Tasks.Task.Run(async () =>
+            request = System.Threading.Tasks.Task.Run(async () =>
             {
                 try
                 {
@@ -34,6 +35,14 @@ namespace UnityEngine
         }
 
         public bool isDone { get { return done; } }
+
+        // The engine waits for the answer before the yielding coroutine's next step, so simulated
+        // frames, which run faster than the network, see the request done.
+        internal bool Finish()
+        {
+            request.Wait();
+            return done;
+        }
 
         // Null on success, else what went wrong.
         public string error { get { return done ? failure : null; } }
