@@ -24,8 +24,7 @@ public static class GameScene
 
         GamePrefabs prefabs = GamePrefabs.Build();
 
-        GameObject managers = new GameObject("GameManager");
-        GameManager game = managers.AddComponent<GameManager>();
+        GameManager game = new GameObject("GameManager").AddComponent<GameManager>();
         StageManager stage = new GameObject("StageManager").AddComponent<StageManager>();
         InputManager input = new GameObject("InputManager").AddComponent<InputManager>();
         GameObject uiRoot = Make("UI Root", null, 0, 0, 0);

@@ -40,6 +40,10 @@ public class MotherSpiderWithEgg : BaseMonster
 	{
 		boxCol.enabled = false;
 
+		// Hits after death still land here; the eggs are laid once, at the death.
+		if(dead)
+			return;
+
 		// Random.Range with ints excludes the max. Stage 0 gives 1 to 3 eggs, and stage 9 gives 2
 		// to 4.
 		minEggCount = 1 + (GameManager.instance.stageNumber + 1 ) / 10;
@@ -63,8 +67,9 @@ public class MotherSpiderWithEgg : BaseMonster
 			temp.transform.GetComponentInChildren<SpiderEggScript>().mother = this;
 
 			babySpiders.Add(temp);
-			// Eggs are counted in stageMonster like any other monster.
+			// Eggs are counted like any other monster: each egg's death takes one off the count.
 			StageManager.instance.stageMonster.Add(temp);
+			StageManager.instance.currentMonsterCount++;
 		}
 		
 		if(!dead)
