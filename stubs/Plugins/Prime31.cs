@@ -22,12 +22,13 @@ namespace OldPrime31
                 JToken token = JToken.ReadFrom(reader);
                 if (reader.Read())
                 {
-                    return null; // text after the value
+                    throw new JsonReaderException("text after the value");
                 }
                 return Convert(token);
             }
-            catch (JsonException)
+            catch (JsonException e)
             {
+                UnityEngine.Debug.Log("Json: the text is not JSON (" + e.Message + ")");
                 return null;
             }
         }
