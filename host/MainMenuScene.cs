@@ -162,7 +162,7 @@ public static class MainMenuScene
         menu.spellTowerDamageLabel = UpgradeLabel("spellTowerDamageLabel", weapons, "SpellTowerDamageButton", 300, 100);
         menu.spellTowerRateLabel = UpgradeLabel("spellTowerRateLabel", weapons, "SpellTowerRateButton", 300, 0);
         menu.spellTowerSpecialLabel = UpgradeLabel("spellTowerSpecialLabel", weapons, "SpellTowerSpecialButton", 300, -100);
-        menu.catapultLockedPanel = Locked("catapultLockedPanel", weapons, 0, 0);
+        menu.catapultLockedPanel = Locked("catapultLockedPanel", weapons, 0, 0, "RequirePlayerLevelTxt");
         menu.spellTowerLockedPanel = Locked("spellTowerLockedPanel", weapons, 300, 0);
 
         GameObject castle = Make("castlePanel", upgrade);
@@ -172,7 +172,7 @@ public static class MainMenuScene
         menu.towerRateLabel = UpgradeLabel("towerRateLabel", castle, "TowerRateButton", 0, -100);
         menu.lavaDamageLabel = UpgradeLabel("lavaDamageLabel", castle, "LavaDamageButton", 300, 100);
         menu.lavaSpecialLabel = UpgradeLabel("lavaSpecialLabel", castle, "LavaSpecialButton", 300, -100);
-        menu.towerLockedPanel = Locked("towerLockedPanel", castle, 0, 0);
+        menu.towerLockedPanel = Locked("towerLockedPanel", castle, 0, 0, "RequireCastleHealthLevelTxt");
         menu.LavaLockedPanel = Locked("LavaLockedPanel", castle, 300, 0);
 
         GameObject spells = Make("spellPanel", upgrade);
@@ -245,7 +245,7 @@ public static class MainMenuScene
         menu.spellTowerSelectDamage = Label("spellTowerSelectDamage", menu.spellTowerSelect, 0, 30);
         menu.spellTowerSelectRate = Label("spellTowerSelectRate", menu.spellTowerSelect, 0, 0);
         menu.spellTowerSelectSpecial = Label("spellTowerSelectSpecial", menu.spellTowerSelect, 0, -30);
-        menu.catapultSelectionLocked = Locked("catapultSelectionLocked", selection, 0, 150);
+        menu.catapultSelectionLocked = Locked("catapultSelectionLocked", selection, 0, 150, "RequirePlayerLevelTxt");
         menu.spellTowerSelectionLocked = Locked("spellTowerSelectionLocked", selection, 300, 150);
 
         menu.fireballSelect = Button("fireballSelect", selection, -400, -150).gameObject;
@@ -354,12 +354,16 @@ public static class MainMenuScene
         return Label(name, Button(button, panel, x, y).gameObject);
     }
 
-    /// <summary>A locked cover with its child "Label".</summary>
-    static GameObject Locked(string name, GameObject parent, float x, float y)
+    /// <summary>A locked cover with its child "Label"; the menu sets the text of those without a key.</summary>
+    static GameObject Locked(string name, GameObject parent, float x, float y, string key = null)
     {
         GameObject go = Make(name, parent, x, y);
         go.AddComponent<UISprite>();
-        Label("Label", go);
+        UILabel label = Label("Label", go);
+        if (key != null)
+        {
+            label.gameObject.AddComponent<UILocalize>().key = key;
+        }
         return go;
     }
 
@@ -367,6 +371,7 @@ public static class MainMenuScene
     {
         AudioClip clip = new AudioClip();
         clip.name = name;
+        clip.length = 1f;
         return clip;
     }
 }

@@ -2954,6 +2954,7 @@ public class MainMenuManager : MonoBehaviour {
 	void OpenMonsterInfoPanel(string monsterName, string key)
 	{
 		monsterInfoPanel.SetActive(true);
+		monsterNameLabel.text = monsterName;
 		monsterInfoLabel.text = Localization.Get (key);
 	}
 

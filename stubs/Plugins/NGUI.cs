@@ -202,6 +202,22 @@ public class LanguageSelection : MonoBehaviour
     }
 }
 
+// NGUI's UILocalize: on a UILabel, shows the text of its key in the chosen language, and follows a change.
+public class UILocalize : MonoBehaviour
+{
+    public string key;
+    string mLanguage;
+
+    void Update()
+    {
+        if (mLanguage != Localization.language)
+        {
+            mLanguage = Localization.language;
+            GetComponent<UILabel>().text = Localization.Get(key);
+        }
+    }
+}
+
 // NGUI's UIPanel: a group of widgets with a common alpha.
 public class UIPanel : MonoBehaviour
 {
