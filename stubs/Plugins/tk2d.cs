@@ -51,18 +51,67 @@ public class tk2dSpriteAnimation : MonoBehaviour
     }
 }
 
-// Plays clips of a library over scaled time; the two tk2d components below share it.
-class tk2dClipPlayer
+// What the two tk2d components share: they play clips of a library over scaled time.
+public abstract class tk2dClipPlaying : MonoBehaviour
 {
-    public tk2dSpriteAnimationClip clip;
-    public int clipId = -1;
-    public float fps;
-    public bool playing;
+    tk2dSpriteAnimationClip clip;
+    int clipId = -1;
+    float fps;
+    bool playing;
     float time;
     int frame = -1;
     int generation;
 
-    public void Play(tk2dSpriteAnimation library, tk2dSpriteAnimationClip next)
+    protected abstract tk2dSpriteAnimation ClipLibrary { get; }
+    protected abstract int StartClipId { get; }
+    protected abstract void EventFrame(int frameNum);
+    protected abstract void Completed(int clipId);
+
+    public bool Playing
+    {
+        get { return playing; }
+    }
+
+    public tk2dSpriteAnimationClip CurrentClip
+    {
+        get { return clip; }
+    }
+
+    public float ClipFps
+    {
+        get { return fps; }
+        set { if (clip != null) fps = value > 0f ? value : clip.fps; }
+    }
+
+    // Plays the current clip again from its start, else the library's clip number StartClipId.
+    public void Play()
+    {
+        tk2dSpriteAnimation library = ClipLibrary;
+        tk2dSpriteAnimationClip next = clip;
+        if (next == null && library != null && library.clips != null && StartClipId >= 0 && StartClipId < library.clips.Length)
+        {
+            next = library.clips[StartClipId];
+        }
+        Play(library, next);
+    }
+
+    public void Play(string name)
+    {
+        tk2dSpriteAnimationClip next = ClipLibrary == null ? null : ClipLibrary.GetClipByName(name);
+        if (next == null)
+        {
+            Debug.LogWarning(GetType().Name + " " + this.name + ": no clip named " + name);
+            return;
+        }
+        Play(ClipLibrary, next);
+    }
+
+    public void Stop()
+    {
+        playing = false;
+    }
+
+    void Play(tk2dSpriteAnimation library, tk2dSpriteAnimationClip next)
     {
         if (next == null)
         {
@@ -77,28 +126,28 @@ class tk2dClipPlayer
         generation++;
     }
 
-    // Advances by fps * deltaTime; calls onEvent for each entered frame with an event, onComplete when a once-clip ends.
-    public void Advance(float deltaTime, Action<int> onEvent, Action onComplete)
+    // Advances by fps * deltaTime; raises the event of each entered frame that has one, and the end of a once-clip.
+    void Update()
     {
         if (!playing || clip == null)
         {
             return;
         }
+        bool once = clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Once;
         int count = clip.frames == null ? 0 : clip.frames.Length;
         if (count == 0)
         {
             // nothing to show: a loop keeps playing, a once-clip ends at once
-            if (clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Once)
+            if (once)
             {
                 playing = false;
-                if (onComplete != null) onComplete();
+                Completed(clipId);
             }
             return;
         }
         int started = generation;
-        time += fps * deltaTime;
+        time += fps * Time.deltaTime;
         int target = (int)Math.Floor(time);
-        bool once = clip.wrapMode == tk2dSpriteAnimationClip.WrapMode.Once;
         if (once && target >= count)
         {
             target = count - 1;
@@ -107,9 +156,9 @@ class tk2dClipPlayer
         {
             frame++;
             tk2dSpriteAnimationFrame f = clip.frames[frame % count];
-            if (f != null && f.triggerEvent && onEvent != null)
+            if (f != null && f.triggerEvent)
             {
-                onEvent(frame % count);
+                EventFrame(frame % count);
             }
         }
         if (generation != started || !playing)
@@ -119,7 +168,7 @@ class tk2dClipPlayer
         if (once && time >= count)
         {
             playing = false;
-            if (onComplete != null) onComplete();
+            Completed(clipId);
         }
         else if (!once && frame >= count)
         {
@@ -132,7 +181,7 @@ class tk2dClipPlayer
 }
 
 // 2D Toolkit 1.x's tk2dAnimatedSprite: a sprite that plays clips of its library `anim`.
-public class tk2dAnimatedSprite : MonoBehaviour
+public class tk2dAnimatedSprite : tk2dClipPlaying
 {
     public delegate void AnimationCompleteDelegate(tk2dAnimatedSprite sprite, int clipId);
     public delegate void AnimationEventDelegate(tk2dAnimatedSprite sprite, tk2dSpriteAnimationClip clip, tk2dSpriteAnimationFrame frame, int frameNum);
@@ -145,75 +194,35 @@ public class tk2dAnimatedSprite : MonoBehaviour
     public AnimationCompleteDelegate animationCompleteDelegate { get; set; }
     public AnimationEventDelegate animationEventDelegate { get; set; }
 
-    tk2dClipPlayer player = new tk2dClipPlayer();
-
-    public bool Playing
+    protected override tk2dSpriteAnimation ClipLibrary
     {
-        get { return player.playing; }
+        get { return anim; }
     }
 
-    public tk2dSpriteAnimationClip CurrentClip
+    protected override int StartClipId
     {
-        get { return player.clip; }
+        get { return clipId; }
     }
 
-    public float ClipFps
-    {
-        get { return player.fps; }
-        set { if (player.clip != null) player.fps = value > 0f ? value : player.clip.fps; }
-    }
-
-    // Plays the current clip again from its start, else the library's clip number clipId.
-    public void Play()
-    {
-        tk2dSpriteAnimationClip clip = player.clip;
-        if (clip == null && anim != null && anim.clips != null && clipId >= 0 && clipId < anim.clips.Length)
-        {
-            clip = anim.clips[clipId];
-        }
-        player.Play(anim, clip);
-    }
-
-    public void Play(string name)
-    {
-        tk2dSpriteAnimationClip clip = anim == null ? null : anim.GetClipByName(name);
-        if (clip == null)
-        {
-            Debug.LogWarning("tk2dAnimatedSprite " + this.name + ": no clip named " + name);
-            return;
-        }
-        player.Play(anim, clip);
-    }
-
-    public void Stop()
-    {
-        player.playing = false;
-    }
-
-    void Update()
-    {
-        player.Advance(Time.deltaTime, OnEvent, OnComplete);
-    }
-
-    void OnEvent(int frameNum)
+    protected override void EventFrame(int frameNum)
     {
         if (animationEventDelegate != null)
         {
-            animationEventDelegate(this, player.clip, player.clip.frames[frameNum], frameNum);
+            animationEventDelegate(this, CurrentClip, CurrentClip.frames[frameNum], frameNum);
         }
     }
 
-    void OnComplete()
+    protected override void Completed(int id)
     {
         if (animationCompleteDelegate != null)
         {
-            animationCompleteDelegate(this, player.clipId);
+            animationCompleteDelegate(this, id);
         }
     }
 }
 
 // 2D Toolkit 2.x's tk2dSpriteAnimator: plays clips of its Library on the sprite of its object.
-public class tk2dSpriteAnimator : MonoBehaviour
+public class tk2dSpriteAnimator : tk2dClipPlaying
 {
     public tk2dSpriteAnimation Library;
     public int DefaultClipId;
@@ -222,69 +231,29 @@ public class tk2dSpriteAnimator : MonoBehaviour
     public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> AnimationEventTriggered { get; set; }
     public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted { get; set; }
 
-    tk2dClipPlayer player = new tk2dClipPlayer();
-
-    public bool Playing
+    protected override tk2dSpriteAnimation ClipLibrary
     {
-        get { return player.playing; }
+        get { return Library; }
     }
 
-    public tk2dSpriteAnimationClip CurrentClip
+    protected override int StartClipId
     {
-        get { return player.clip; }
+        get { return DefaultClipId; }
     }
 
-    public float ClipFps
-    {
-        get { return player.fps; }
-        set { if (player.clip != null) player.fps = value > 0f ? value : player.clip.fps; }
-    }
-
-    // Plays the current clip again from its start, else the library's clip number DefaultClipId.
-    public void Play()
-    {
-        tk2dSpriteAnimationClip clip = player.clip;
-        if (clip == null && Library != null && Library.clips != null && DefaultClipId >= 0 && DefaultClipId < Library.clips.Length)
-        {
-            clip = Library.clips[DefaultClipId];
-        }
-        player.Play(Library, clip);
-    }
-
-    public void Play(string name)
-    {
-        tk2dSpriteAnimationClip clip = Library == null ? null : Library.GetClipByName(name);
-        if (clip == null)
-        {
-            Debug.LogWarning("tk2dSpriteAnimator " + this.name + ": no clip named " + name);
-            return;
-        }
-        player.Play(Library, clip);
-    }
-
-    public void Stop()
-    {
-        player.playing = false;
-    }
-
-    void Update()
-    {
-        player.Advance(Time.deltaTime, OnEvent, OnComplete);
-    }
-
-    void OnEvent(int frameNum)
+    protected override void EventFrame(int frameNum)
     {
         if (AnimationEventTriggered != null)
         {
-            AnimationEventTriggered(this, player.clip, frameNum);
+            AnimationEventTriggered(this, CurrentClip, frameNum);
         }
     }
 
-    void OnComplete()
+    protected override void Completed(int id)
     {
         if (AnimationCompleted != null)
         {
-            AnimationCompleted(this, player.clip);
+            AnimationCompleted(this, CurrentClip);
         }
     }
 }
