@@ -94,26 +94,26 @@ public static class GameScene
         gui.castleGO = castle.transform;
 
         // Monsters stop and projectiles burst at this x.
-        GameObject castleCollider = Make("CastleCollider", null, -400, 0, Lane);
+        GameObject castleCollider = Make("CastleCollider", null, -600, 0, Lane);
         castleCollider.tag = "CastleCollider";
-        Box(castleCollider, new Vector3(40, 720, 400), Vector3.zero, false);
+        Box(castleCollider, new Vector3(60, 1080, 400), Vector3.zero, false);
 
         // Towers: a pair each of wood (level 5, only the first), stone (10) and brick (20).
-        game.firstWoodTower = Tower("firstWoodTower", -520, 220, prefabs.castleArrow);
-        game.secondWoodTower = Tower("secondWoodTower", -520, -200, prefabs.castleArrow);
-        game.firstStoneTower = Tower("firstStoneTower", -520, 220, prefabs.castleArrow);
-        game.secondStoneTower = Tower("secondStoneTower", -520, -200, prefabs.castleArrow);
-        game.firstBrickTower = Tower("firstBrickTower", -520, 220, prefabs.castleArrow);
-        game.secondBrickTower = Tower("secondBrickTower", -520, -200, prefabs.castleArrow);
+        game.firstWoodTower = Tower("firstWoodTower", -780, 330, prefabs.castleArrow);
+        game.secondWoodTower = Tower("secondWoodTower", -780, -300, prefabs.castleArrow);
+        game.firstStoneTower = Tower("firstStoneTower", -780, 330, prefabs.castleArrow);
+        game.secondStoneTower = Tower("secondStoneTower", -780, -300, prefabs.castleArrow);
+        game.firstBrickTower = Tower("firstBrickTower", -780, 330, prefabs.castleArrow);
+        game.secondBrickTower = Tower("secondBrickTower", -780, -300, prefabs.castleArrow);
 
         // Lava in front of the castle across every lane, with three bubbles.
-        GameObject lava = Make("Lava", null, -330, -10, Lane);
+        GameObject lava = Make("Lava", null, -495, -15, Lane);
         lava.tag = "Lava";
-        Box(lava, new Vector3(140, 540, 200), Vector3.zero, true);
+        Box(lava, new Vector3(210, 810, 200), Vector3.zero, true);
         LavaController lavaController = lava.AddComponent<LavaController>();
         for (int i = 0; i < 3; i++)
         {
-            GameObject bubble = Make("Bubble", lava, 0, 150 - 150 * i, 0);
+            GameObject bubble = Make("Bubble", lava, 0, 225 - 225 * i, 0);
             lavaController.bubbles.Add(GamePrefabs.Animator(bubble, GamePrefabs.Clip("BubbleAnim", false, 2)));
             bubble.AddComponent<BubbleSound>();
         }
@@ -137,9 +137,9 @@ public static class GameScene
         // the monsters) so that a tap on the lane hits it.
         for (int i = 0; i < 8; i++)
         {
-            GameObject lane = Make("SpawnPoint" + i, null, Screen.width / 2f, 200 - 60 * i, Lane);
+            GameObject lane = Make("SpawnPoint" + i, null, Screen.width / 2f, 300 - 90 * i, Lane);
             lane.tag = "SpawnPoint";
-            Box(lane, new Vector3(Screen.width, 60, 400), new Vector3(-Screen.width / 2f, 0, 0), false);
+            Box(lane, new Vector3(Screen.width, 90, 400), new Vector3(-Screen.width / 2f, 0, 0), false);
             GameObject indicator = Make("Indicator", lane, -Screen.width / 2f, 0, 0);
             indicator.AddComponent<MeshRenderer>();
             indicator.SetActive(false);
@@ -160,12 +160,12 @@ public static class GameScene
         stage.bossList.Add(Pool(prefabs.MotherSpiderWithEgg, 49, 3));
 
         // Weapons at the castle (InputManager puts them at the castle's x).
-        GameObject crossbow = Make("crossbowPos", null, -560, 0, Lane);
+        GameObject crossbow = Make("crossbowPos", null, -840, 0, Lane);
         GamePrefabs.Animated(crossbow, GamePrefabs.Clip("Attack", false));
-        GameObject catapult = Make("catapult", null, -560, 0, Lane);
+        GameObject catapult = Make("catapult", null, -840, 0, Lane);
         GamePrefabs.Animated(catapult, GamePrefabs.Clip("Attack", false));
-        GameObject spellTower = Make("spellTower", null, -560, 0, Lane);
-        Make("SpawnPoint", spellTower, 0, 60, 0);
+        GameObject spellTower = Make("spellTower", null, -840, 0, Lane);
+        Make("SpawnPoint", spellTower, 0, 90, 0);
         input.crossbowPos = crossbow.transform;
         input.catapult = catapult.transform;
         input.spellTower = spellTower.transform;

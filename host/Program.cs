@@ -37,8 +37,8 @@ public static class Program
     /// <summary>Sets the screen, registers the two scenes and loads level 0.</summary>
     public static void Start()
     {
-        Screen.width = 1280;
-        Screen.height = 720;
+        Screen.width = 1920;
+        Screen.height = 1080;
         Player.RegisterScene("MainMenu", MainMenuScene.Build);
         Player.RegisterScene("Game", GameScene.Build);
         Player.LoadLevel(0);

@@ -56,7 +56,7 @@ public class CastleTests
             {
                 float x = monster.transform.position.x;
                 int before;
-                if (x < -270 && x > -380 && monster.monsterState == BaseMonster.MonsterState.Run)
+                if (x < -405 && x > -570 && monster.monsterState == BaseMonster.MonsterState.Run)
                 {
                     float normal = StageManager.instance.monsterList[monster.monsterType].monsterPrefab.GetComponentInChildren<BaseMonster>().speed;
                     Assert.Equal(normal * 0.7f, monster.speed, 3);

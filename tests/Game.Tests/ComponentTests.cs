@@ -13,7 +13,7 @@ public class ComponentTests
     public void TheGameScenesStretchTheBackgroundAndBubbleTheLava()
     {
         Launch.Start();
-        Assert.Equal(new Vector3(1280, 720, 1), Named("Background").transform.localScale);
+        Assert.Equal(new Vector3(1920, 1080, 1), Named("Background").transform.localScale);
 
         // Castle level 10 brings the lava; stage 2 is a normal stage.
         PlayerProperties.SetStageNumber();
@@ -23,7 +23,7 @@ public class ComponentTests
             UpgradeController.SetCastleHealth();
         }
         Launch.Run("click PlayButton", "click NextButton", "click StartGame", "wait 0.1");
-        Assert.Equal(new Vector3(1280, 720, 1), Named("Background").transform.localScale);
+        Assert.Equal(new Vector3(1920, 1080, 1), Named("Background").transform.localScale);
 
         // One bubble at a time, never the same twice running, each with its sound.
         List<tk2dSpriteAnimator> bubbles = Named("Lava").GetComponent<LavaController>().bubbles;

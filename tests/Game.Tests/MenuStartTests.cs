@@ -81,7 +81,7 @@ public class MenuStartTests
         // Stage 6 brings spiders, wolves, snails and bees, not yet the minator.
         foreach (string monster in new[] { "SpiderIdle", "WolfIdle", "SnailIdle", "BeeIdle" })
         {
-            Assert.Contains("Spider " + monster + " at 80 ", shown);
+            Assert.Contains("Spider " + monster + " at 400 ", shown);
         }
         Assert.DoesNotContain("MinatorIdle", shown);
 

@@ -70,7 +70,7 @@ public class StageEndTests
         foreach ((int stage, string boss, string achievement) in bosses)
         {
             // The boss comes once every monster of the waves has come.
-            Stage.Start(stage, castle: 19, tower: 20);
+            Stage.Start(stage, castle: 19, tower: 12);
             StageManager stageManager = StageManager.instance;
             Stage.Until(() => stageManager.stageMonster.Any(monster => monster.name == boss));
             Assert.Equal(WaveCalculator.instance.calculatedMonsterCount + 1, stageManager.createdMonsterCount);
@@ -100,8 +100,8 @@ public class StageEndTests
     [Fact]
     public void VictoryCoinsGemsAndXp()
     {
-        // Castle level 10 wins stage 2 with less than 80% of its health: one gem.
-        Stage.Start(1, castle: 9);
+        // Castle level 10 wins stage 5 with less than 80% of its health: one gem.
+        Stage.Start(4, castle: 9);
         Stage.PlayToTheEnd();
         int kills = GameManager.instance.monsterKill;
         Assert.True(GameManager.instance.castleCurrentHealth < 0.8f * GameManager.instance.castleHealth);
@@ -110,9 +110,9 @@ public class StageEndTests
         Assert.Equal(1, PlayerProperties.GetJewel());
 
         // Coins 50 + 12 per stage + the kills, XP 40 + stage + kills (the stage counted is the next).
-        Assert.Contains("victoryCoinLabel: " + (50 + 12 * 2 + kills) + "\n", shown);
-        Assert.Contains("victoryXpLabel: " + (40 + 2 + kills) + "\n", shown);
-        Assert.Equal(40 + 2 + kills, PlayerProperties.GetExperience());
+        Assert.Contains("victoryCoinLabel: " + (50 + 12 * 5 + kills) + "\n", shown);
+        Assert.Contains("victoryXpLabel: " + (40 + 5 + kills) + "\n", shown);
+        Assert.Equal(40 + 5 + kills, PlayerProperties.GetExperience());
     }
 }
 

@@ -10,7 +10,7 @@ public class StageTests
     public void ASpiderWalksOnceItsStatsAreLoadedAndAnArrowHurtsIt()
     {
         Play.Stage(1, 0, new int[0]);
-        GameObject spider = Object.Instantiate(StageManager.instance.monsterList[0].monsterPrefab, new Vector3(-100, 200, 190), Quaternion.identity) as GameObject;
+        GameObject spider = Object.Instantiate(StageManager.instance.monsterList[0].monsterPrefab, new Vector3(-100, 300, 190), Quaternion.identity) as GameObject;
         SpiderScript script = spider.GetComponentInChildren<SpiderScript>();
         // Without its stats it stands; loaded, it walks 120 a second to the left.
         Launch.Run("wait 0.1");
@@ -26,7 +26,7 @@ public class StageTests
         // A crossbow arrow that meets it takes the crossbow's 20 from its 46 + 3 for stage 1.
         Launch.Run("wait 0.6");
         Vector3 screen = Camera.main.WorldToScreenPoint(spider.transform.position);
-        Launch.Run("tap " + screen.x + " " + screen.y, "wait 0.4");
+        Launch.Run("tap " + screen.x + " " + screen.y, "wait 0.6");
         Assert.Equal(46 + 3 - 20, script.currentHealth);
     }
 
@@ -42,7 +42,7 @@ public class StageTests
 
         // The waves computed for the stage come in across the lanes and walk to the castle.
         Assert.Equal(WaveCalculator.instance.waves[0].monsterType, stage.stageMonster[0].GetComponentInChildren<BaseMonster>().monsterType);
-        Launch.Run("wait 6");
+        Launch.Run("wait 8");
         Assert.True(stage.stageMonster.Select(m => m.transform.position.y).Distinct().Count() >= 3);
         Assert.Contains(stage.stageMonster, m => m.GetComponentInChildren<BaseMonster>().monsterState == BaseMonster.MonsterState.Attack);
 
@@ -75,22 +75,26 @@ public class StageTests
         Assert.Contains("manaLabel: 100\n", shown);
         Assert.DoesNotContain(Player.Objects, go => go.tag == "Arrow");
 
-        // One spider, stopped, with the order to shoot it; three arrows kill it.
-        shown = Launch.Run("wait 9", "show");
+        // One spider, stopped in view right of the castle collider, with the order to shoot it; three
+        // arrows kill it.
+        shown = Launch.Run("wait 18", "show");
         Assert.Contains("tutorialList1: Tap the spider to shoot it.", shown);
-        shown = Launch.Run("tap 30 320", "wait 0.8", "tap 30 320", "wait 0.8", "tap 30 320", "wait 12", "show");
+        Vector3 spider = TutorialManager.instance.tutorialSpiders[0].transform.position;
+        Assert.InRange(Camera.main.WorldToScreenPoint(spider).x, 400, Screen.width);
+        Assert.True(spider.x > GameObject.FindGameObjectWithTag("CastleCollider").transform.position.x);
+        shown = Launch.Run("tap 535 480", "wait 0.8", "tap 535 480", "wait 0.8", "tap 535 480", "wait 15", "show");
         Assert.Equal(5, PlayerProperties.GetCoin());
 
         // Then two; both must be shot.
         Assert.Contains("tutorialList2: Shoot both spiders.", shown);
         Assert.Equal(2, shown.Split('\n').Count(line => line.StartsWith("Spider Run")));
-        Launch.Run("tap 22 380", "wait 0.8", "tap 22 380", "wait 0.8", "tap 22 380", "wait 0.8");
-        shown = Launch.Run("tap 22 260", "wait 0.8", "tap 22 260", "wait 0.8", "tap 22 260", "wait 13", "show");
+        Launch.Run("tap 535 570", "wait 0.8", "tap 535 570", "wait 0.8", "tap 535 570", "wait 0.8");
+        shown = Launch.Run("tap 535 390", "wait 0.8", "tap 535 390", "wait 0.8", "tap 535 390", "wait 16", "show");
         Assert.Equal(15, PlayerProperties.GetCoin());
 
         // Then three, for the spell; after it the refill turn gives gems and ends in a refill.
         Assert.Contains("tutorialList3: Tap the spell button, then the spiders.", shown);
-        shown = Launch.Run("click SpellOneButton", "wait 0.3", "hold 10 320 0.5", "wait 2", "click JemButton", "show");
+        shown = Launch.Run("click SpellOneButton", "wait 0.3", "hold 520 480 0.5", "wait 2", "click JemButton", "show");
         Assert.Equal(30, PlayerProperties.GetCoin());
         Assert.Contains("refillTutor: Tap the mana button to refill your mana.", shown);
         Assert.Contains("[tutorialRefillPanel]", shown);
@@ -99,7 +103,7 @@ public class StageTests
         Assert.Contains("jewelLabel: 3\n", shown);
 
         // Three more, the spell again, then the tutorial victory; back in the menu the stage is 1.
-        shown = Launch.Run("wait 12", "click SpellOneButton", "wait 0.3", "hold 10 320 0.5", "wait 3", "show");
+        shown = Launch.Run("wait 15", "click SpellOneButton", "wait 0.3", "hold 520 480 0.5", "wait 3", "show");
         Assert.Contains("[victoryPanel]", shown);
         shown = Launch.Run("click LoadMainMenu", "wait 1", "show");
         Assert.Contains("[upgradeMenu]", shown);

@@ -108,7 +108,7 @@ public class WeaponSpellTests
                     upgradeRate[weapon]();
                 }
             });
-            Launch.Run("wait 10.5");
+            Launch.Run("wait 12");
             InputManager input = InputManager.instance;
             Vector3 from = weapon == 2 ? input.spellTower.Find("SpawnPoint").position : input.crossbowPos.position;
             BaseMonster target = Play.Attacker();
@@ -151,7 +151,7 @@ public class WeaponSpellTests
 
         // Every spell starts the stage cooling down, its button off until the cooldown ends.
         Assert.All(buttons, b => Assert.False(b.collider.enabled));
-        Launch.Run("wait 10.5");
+        Launch.Run("wait 14");
         Assert.All(buttons, b => Assert.True(b.collider.enabled));
 
         // Fireball: placed by a drag, aimed by a second touch, launched through the monsters in its way.
@@ -187,7 +187,7 @@ public class WeaponSpellTests
         Assert.All(StageManager.instance.spawnPoints, p => Assert.True(p.Find("Indicator").gameObject.activeSelf));
         Renderer indicator = StageManager.instance.spawnPoints[lane].Find("Indicator").renderer;
         List<float> alphas = new List<float>();
-        Assert.Empty(Play.Hold(900, 360 + 200 - 60 * lane, 0.6f, InputManager.instance.crossbowPos.position, () => alphas.Add(indicator.material.color.a)));
+        Assert.Empty(Play.Hold(900, 540 + 300 - 90 * lane, 0.6f, InputManager.instance.crossbowPos.position, () => alphas.Add(indicator.material.color.a)));
         Assert.True(alphas.IndexOf(0f) > 0 && alphas.LastIndexOf(1f) > alphas.IndexOf(0f));
         Assert.All(StageManager.instance.spawnPoints, p => Assert.False(p.Find("Indicator").gameObject.activeSelf));
         WarriorController warrior = gui.warrior.GetComponent<WarriorController>();
@@ -206,7 +206,7 @@ public class WeaponSpellTests
         game = GameManager.instance;
         gui = GUIManager.instance;
         StageManager stage = StageManager.instance;
-        Launch.Run("wait 10.5");
+        Launch.Run("wait 12.5");
         float startTime = stage.startTime;
         Launch.Run("click SpellOneButton", "wait 0.2");
         Assert.Equal(60f, game.currentMana);
