@@ -116,14 +116,13 @@ public static class MainMenuScene
         menu.tutorialPanel.AddComponent<UIPanel>();
         for (int i = 0; i < 9; i++)
         {
-            menu.tutorList.Add(Add<UILabel>("tutorList" + i, menu.tutorialPanel).gameObject);
-            menu.tutorList[i].SetActive(false);
+            menu.tutorList.Add(Hint("tutorList" + i, menu.tutorialPanel, "TutorList" + i + "Txt"));
         }
-        menu.tutor1 = Hint("tutor1", menu.tutorialPanel);
-        menu.weaponTutor1 = Hint("weaponTutor1", menu.tutorialPanel);
-        menu.weaponTutor2 = Hint("weaponTutor2", menu.tutorialPanel);
-        menu.castleTutor1 = Hint("castleTutor1", menu.tutorialPanel);
-        menu.castleTutor2 = Hint("castleTutor2", menu.tutorialPanel);
+        menu.tutor1 = Hint("tutor1", menu.tutorialPanel, "Tutor1Txt");
+        menu.weaponTutor1 = Hint("weaponTutor1", menu.tutorialPanel, "WeaponTutor1Txt");
+        menu.weaponTutor2 = Hint("weaponTutor2", menu.tutorialPanel, "WeaponTutor2Txt");
+        menu.castleTutor1 = Hint("castleTutor1", menu.tutorialPanel, "CastleTutor1Txt");
+        menu.castleTutor2 = Hint("castleTutor2", menu.tutorialPanel, "CastleTutor2Txt");
         menu.tapFinger = Sprite("tapFinger", menu.tutorialPanel).gameObject;
         menu.tapFinger.SetActive(false);
     }
@@ -333,10 +332,11 @@ public static class MainMenuScene
         return go.AddComponent<UIButton>();
     }
 
-    /// <summary>A tutorial hint: an inactive text object.</summary>
-    static GameObject Hint(string name, GameObject parent)
+    /// <summary>A tutorial hint: an inactive text object showing that key's text.</summary>
+    static GameObject Hint(string name, GameObject parent, string key)
     {
         GameObject go = Label(name, parent).gameObject;
+        go.AddComponent<UILocalize>().key = key;
         go.SetActive(false);
         return go;
     }

@@ -213,11 +213,11 @@ public class MenuTests
     {
         string file = Launch.AtStage(2, () => PlayerProperties.SetCoin(200));
         MainMenuManager menu = MainMenuManager.instance;
-        Shows(Launch.Run("click PlayButton", "show"), "weaponTutor1: ");
+        Shows(Launch.Run("click PlayButton", "show"), "weaponTutor1: Tap the crossbow damage to upgrade it.");
         Launch.Run("click CrossbowDamageButton", "click CloseUpgradePanel", "wait 1");
         Assert.Equal(menu.UpgradeButtonGO.transform.localPosition, menu.tapFinger.transform.localPosition);
         string shown = Launch.Run("click UpgradeButton", "show");
-        Shows(shown, "weaponTutor2: ", "crossbowDamageLabel: 2", "coinLabel: 0");
+        Shows(shown, "weaponTutor2: Tap Next to choose your weapon and spells.", "crossbowDamageLabel: 2", "coinLabel: 0");
         Assert.DoesNotContain("[UpgradePanel]", shown);
         Launch.Run("click NextButton");
         Assert.False(menu.tapFinger.activeSelf);
@@ -228,10 +228,10 @@ public class MenuTests
         PlayerProperties.SetStageNumber();
         Launch.Start(file);
         menu = MainMenuManager.instance;
-        Shows(Launch.Run("click PlayButton", "show"), "castleTutor1: ");
-        Shows(Launch.Run("click CastleTap", "show"), "castleTutor2: ");
+        Shows(Launch.Run("click PlayButton", "show"), "castleTutor1: Open the castle tab.");
+        Shows(Launch.Run("click CastleTap", "show"), "castleTutor2: Tap the castle health to upgrade it.");
         shown = Launch.Run("click CastleHealthButton", "click UpgradeButton", "show");
-        Shows(shown, "weaponTutor2: ", "castleHealthLabel: 2", "jewelLabel: 0");
+        Shows(shown, "weaponTutor2: Tap Next to choose your weapon and spells.", "castleHealthLabel: 2", "jewelLabel: 0");
         Launch.Run("click NextButton");
         Assert.False(menu.tapFinger.activeSelf);
 
@@ -239,7 +239,9 @@ public class MenuTests
         for (int i = 0; i < steps.Length; i++)
         {
             shown = Launch.Run("click " + steps[i], "wait 0.5", "show");
-            Shows(shown, "tutorList" + (i + 2) + ": ");
+            string key = "TutorList" + (i + 2) + "Txt";
+            Assert.NotEqual(key, Localization.Get(key));
+            Shows(shown, "tutorList" + (i + 2) + ": " + Localization.Get(key));
             Assert.Single(shown.Split('\n'), line => line.StartsWith("tutorList"));
         }
     }
