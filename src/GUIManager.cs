@@ -729,6 +729,7 @@ public class GUIManager : MonoBehaviour
 		// resume.
 		Time.timeScale = 0;
 		GameManager.instance.isGamePaused = true;
+		isPaused = true;
 		Camera.main.GetComponent<AudioSource>().Stop();
 	}
 
@@ -740,6 +741,7 @@ public class GUIManager : MonoBehaviour
 		// Restores the speed chosen before the pause, not always 1.
 		Time.timeScale = currentSpeed;
 		GameManager.instance.isGamePaused = false;
+		isPaused = false;
         Camera.main.GetComponent<AudioSource>().Play();
 		InputManager.instance.specialPower = false;
 	}

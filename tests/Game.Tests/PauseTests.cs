@@ -34,10 +34,11 @@ public class PauseTests
         Assert.True(music.isPlaying);
         Assert.NotEqual(shown, Launch.Run("wait 1", "show"));
 
-        // Escape pauses as well.
+        // Escape pauses as well, and a second Escape resumes.
         Assert.Contains("[pausePanel]", Launch.Run("key Escape", "show"));
         Assert.Equal(0f, Time.timeScale);
-        Launch.Run("click ResumeGame");
+        Assert.DoesNotContain("[pausePanel]", Launch.Run("key Escape", "show"));
+        Assert.Equal(1f, Time.timeScale);
 
         // 2x speed, kept through a pause; Pause is a plain pause without the panel.
         Launch.Run("click SpeedButton");
