@@ -11,6 +11,13 @@ using UnityEngine;
 
 public static class Program
 {
+    // The spell buttons' objects: the game switches their colliders off during a cooldown and while the
+    // mana is short, and NGUI ignores a press on a switched-off collider.
+    static readonly Dictionary<string, string> SpellButtons = new Dictionary<string, string>
+    {
+        { "SpellOneButton", "spell1" }, { "SpellTwoButton", "spell2" }, { "SpellThreeButton", "spell3" },
+    };
+
     public static void Main(string[] args)
     {
         Console.OutputEncoding = Encoding.UTF8;
@@ -97,9 +104,16 @@ public static class Program
         return float.Parse(text, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>A UI button press: the public method of that name on a game script in the scene.</summary>
+    /// <summary>A UI button press: the public method of that name on a game script in the scene; a
+    /// switched-off spell button refuses it.</summary>
     static void Click(string method, string objectName)
     {
+        string button;
+        if (SpellButtons.TryGetValue(method, out button) && !Find(button).collider.enabled)
+        {
+            Console.WriteLine("click " + method + ": " + button + " is switched off, the press does nothing");
+            return;
+        }
         foreach (MonoBehaviour script in Scripts())
         {
             MethodInfo info = script.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance);

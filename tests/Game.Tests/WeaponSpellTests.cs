@@ -149,9 +149,11 @@ public class WeaponSpellTests
         GUIManager gui = GUIManager.instance;
         GameObject[] buttons = { gui.spell1, gui.spell2, gui.spell3 };
 
-        // Every spell starts the stage cooling down, its button off until the cooldown ends.
+        // Every spell starts the stage cooling down, its button off until the cooldown ends: a press does nothing.
         Assert.All(buttons, b => Assert.False(b.collider.enabled));
-        Launch.Run("wait 14");
+        Launch.Run("click SpellOneButton", "wait 0.2");
+        Assert.Equal(100f, game.currentMana);
+        Launch.Run("wait 13.8");
         Assert.All(buttons, b => Assert.True(b.collider.enabled));
 
         // Fireball: placed by a drag, aimed by a second touch, launched through the monsters in its way.
