@@ -126,7 +126,7 @@ public class GamePrefabs
         return p;
     }
 
-    static GameObject Monster<T>(string name, Action<T> setup, params tk2dSpriteAnimationClip[] extra) where T : BaseMonster
+    internal static GameObject Monster<T>(string name, Action<T> setup, params tk2dSpriteAnimationClip[] extra) where T : BaseMonster
     {
         GameObject root = new GameObject(name);
         GameObject body = GameScene.Make(name, root, 0, 0, 0);

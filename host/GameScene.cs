@@ -309,7 +309,7 @@ public static class GameScene
 
     // --- small makers ---
 
-    static Camera MakeCamera(string name)
+    internal static Camera MakeCamera(string name)
     {
         Camera camera = Make(name, null, 0, 0, -100).AddComponent<Camera>();
         camera.orthographic = true;

@@ -41,13 +41,14 @@ public static class Program
         }
     }
 
-    /// <summary>Sets the screen, registers the two scenes and loads level 0.</summary>
+    /// <summary>Sets the screen, registers the scenes and loads level 0.</summary>
     public static void Start()
     {
         Screen.width = 1920;
         Screen.height = 1080;
         Player.RegisterScene("MainMenu", MainMenuScene.Build);
         Player.RegisterScene("Game", GameScene.Build);
+        Player.RegisterScene("Components", ComponentsScene.Build);
         Player.LoadLevel(0);
         Player.Frame();
     }
@@ -86,6 +87,10 @@ public static class Program
                 break;
             case "resume":
                 Player.Pause(false);
+                Player.Frame();
+                break;
+            case "load":
+                Player.LoadLevel(words[1]);
                 Player.Frame();
                 break;
             case "show":

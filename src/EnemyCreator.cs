@@ -189,7 +189,7 @@ public class EnemyCreator : MonoBehaviour
     // Create single enemy
     public void SingleEnemyCreate()
     {
-        int enemyCount = UnityEngine.Random.Range(0, enemyOfStage.Count - 1);				// find random enemy from enemy list
+        int enemyCount = UnityEngine.Random.Range(0, enemyOfStage.Count);				// find random enemy from enemy list
         int spawnPoint = UnityEngine.Random.Range(0, spawnPoints.Length);					// find spawn point
         CreateEnemyAndBar(enemyCount, spawnPoint);
         waveNumber++;

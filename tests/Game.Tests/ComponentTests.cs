@@ -5,7 +5,8 @@ using Xunit;
 
 /// <summary>
 /// Job 22: the other components do what their code says, in the game's scenes (CameraStrech,
-/// LavaController with BubbleSound) or in a small test scene (EnemyCreator, TestMove, FlashObject).
+/// LavaController with BubbleSound) or in the host's Components scene (EnemyCreator with MonsterOne,
+/// MonsterThree and TestMove, FlashObject).
 /// </summary>
 public class ComponentTests
 {
@@ -45,20 +46,18 @@ public class ComponentTests
     }
 
     [Fact]
-    public void ATestSceneSpawnsPatternedWavesOfWalkingMonsters()
+    public void TheComponentsSceneSpawnsPatternedWavesOfWalkingMonsters()
     {
         Launch.Start();
         Random.seed = 7;
-        Player.RegisterScene("Components", BuildTestScene);
-        Player.LoadLevel("Components");
 
         // Space forces the first wave before the first timed one (at 2 s): one monster, walking left.
-        Launch.Run("key Space");
+        Launch.Run("load Components", "key Space");
         EnemyCreator creator = EnemyCreator.instance;
         Transform first = Assert.Single(creator.monsters).transform;
         float x = first.position.x;
         Launch.Run("wait 1");
-        Assert.Equal(x - 100, first.position.x, 1);
+        Assert.Equal(x - first.GetComponentInChildren<BaseMonster>().speed, first.position.x, 1);
 
         // Waves, some of them patterns of several, until the stage's count (22 on the first stage), each
         // monster on a lane at that lane's depth.
@@ -69,73 +68,20 @@ public class ComponentTests
         Assert.InRange(created, 22, 25);
         Assert.True(created > creator.waveNumber);
         Assert.All(creator.monsters, m => Assert.Contains(Enumerable.Range(0, 8), lane =>
-            m.transform.position.y == 200 - 60 * lane && m.transform.position.z == 190 - lane));
+            m.transform.position.y == 300 - 90 * lane && m.transform.position.z == 190 - lane));
+        // Every kind in the list comes.
+        Assert.Equal(3, creator.monsters.Select(m => m.name).Distinct().Count());
 
         // FlashObject: with the tutorial pending, Flash leaves the sprite opaque at once (its loop never
         // runs); once the tutorial is done it stays at 0.9.
         Assert.Equal(1f, Named("Flash").GetComponent<UISprite>().alpha);
         PlayerProperties.SetTutorialFinished();
-        Player.LoadLevel("Components");
-        Launch.Run("wait 0.1");
+        Launch.Run("load Components", "wait 0.1");
         Assert.Equal(0.9f, Named("Flash").GetComponent<UISprite>().alpha);
     }
 
     static GameObject Named(string name)
     {
         return Player.Objects.First(go => go.name == name);
-    }
-
-    /// <summary>
-    /// The test scene: a camera, EnemyCreator over 8 lanes (as in the Game scene) spawning TestMove
-    /// monsters, a FlashObject sprite, and switched-off GameManager, StageManager and GUIManager
-    /// for what a monster's LoadStats reads.
-    /// </summary>
-    static void BuildTestScene()
-    {
-        GameObject cameraObject = new GameObject("Main Camera");
-        cameraObject.tag = "MainCamera";
-        cameraObject.transform.position = new Vector3(0, 0, -100);
-        Camera camera = cameraObject.AddComponent<Camera>();
-        camera.orthographic = true;
-        camera.orthographicSize = 360;
-
-        GameManager game = new GameObject("GameManager").AddComponent<GameManager>();
-        game.enabled = false;
-        game.monsterAudio.Add(new MonsterAudio());
-        new GameObject("StageManager").AddComponent<StageManager>().enabled = false;
-        GUIManager gui = new GameObject("GUIManager").AddComponent<GUIManager>();
-        gui.enabled = false;
-        gui.castleGO = new GameObject("castleGO").transform;
-        gui.backgroundGO = new GameObject("backgroundGO").transform;
-        gui.uiCam = camera;
-        gui.monstersHPPanel = new GameObject("monstersHPPanel");
-        gui.monsterHpBar = Player.BuildPrefab(() =>
-        {
-            GameObject bar = new GameObject("MonsterHpBar");
-            bar.AddComponent<UISlider>();
-            new GameObject("Frontground").AddComponent<UISprite>().transform.parent = bar.transform;
-            return bar;
-        });
-
-        EnemyCreator creator = new GameObject("EnemyCreator").AddComponent<EnemyCreator>();
-        creator.spawnPoints = new Transform[8];
-        for (int i = 0; i < 8; i++)
-        {
-            creator.spawnPoints[i] = new GameObject("SpawnPoint" + i).transform;
-            creator.spawnPoints[i].position = new Vector3(640, 200 - 60 * i, 190);
-        }
-        Enemys enemy = new Enemys();
-        enemy.monsterPrefab = Player.BuildPrefab(() =>
-        {
-            GameObject monster = new GameObject("TestMove");
-            monster.AddComponent<TestMove>();
-            GamePrefabs.Animated(monster, GamePrefabs.Clip("Run", true));
-            return monster;
-        });
-        creator.enemyList.Add(enemy);
-
-        GameObject flash = new GameObject("Flash");
-        flash.AddComponent<UISprite>();
-        flash.AddComponent<FlashObject>();
     }
 }
