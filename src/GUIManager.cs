@@ -915,7 +915,7 @@ public class GUIManager : MonoBehaviour
 		StartCoroutine ("LightningCoolDown");
 		InputManager.instance.lightning = true;
 		InputManager.instance.specialPower = true;
-		GameManager.instance.DecreaseMana(GameManager.instance.powers[3].manaCost);
+		GameManager.instance.DecreaseMana(GameManager.instance.powers[4].manaCost);
 		hailOfArrowInd.SetActive(true);
 	}
 
@@ -931,7 +931,7 @@ public class GUIManager : MonoBehaviour
 
 	public void StageTime(float passedTime)//Stage Time Bar
 	{
-		if(!GameManager.instance.timeStop||!GameManager.instance.isGamePaused)
+		if(!GameManager.instance.timeStop&&!GameManager.instance.isGamePaused)
 		{
 			// Remaining stage time as a fraction, going from 1 down to 0, e.g. 30 s passed of 120
 			// s shows 0.75.

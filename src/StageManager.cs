@@ -75,7 +75,7 @@ public class StageManager : MonoBehaviour
     void Update()
     {
         passedTime = Time.time - lastTime;
-        if (!GameManager.instance.timeStop || !GameManager.instance.isGamePaused)
+        if (!GameManager.instance.timeStop && !GameManager.instance.isGamePaused)
         {
             gameTime = Time.time - startTime;
         }
@@ -83,7 +83,7 @@ public class StageManager : MonoBehaviour
 
     void LateUpdate()
     {
-        if (!GameManager.instance.timeStop || !GameManager.instance.isGamePaused)
+        if (!GameManager.instance.timeStop && !GameManager.instance.isGamePaused)
         {
             GUIManager.instance.StageTime(gameTime);
         }

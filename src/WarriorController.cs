@@ -79,7 +79,8 @@ public class WarriorController : MonoBehaviour {
 				enemy.Add (col.gameObject.GetComponent<BaseMonster>());
 				mobility = false; 
 				animScript.Play ("Attack");
-				InvokeRepeating ("AttackState", 0f, 2f);
+				if (!IsInvoking ("AttackState"))
+					InvokeRepeating ("AttackState", 0f, 2f);
 			}
 		}
 	}

@@ -181,7 +181,7 @@ public class WeaponSpellTests
         Assert.All(far, m => Assert.Equal(m.Value, m.Key.currentHealth));
 
         // Warrior: the held lane's indicator blinks; sent down that lane the warrior fights its
-        // monsters only, and dies in turn, and they walk on.
+        // monsters only, one blow every 2 s however many come, and dies in turn, and they walk on.
         int lane = 2;
         mana = game.currentMana;
         Launch.Run("click SpellThreeButton", "wait 0.2");
@@ -199,11 +199,11 @@ public class WeaponSpellTests
         BaseMonster other = Play.Place(2, lane - 1, x - 30);
         Launch.Run("wait 1");
         Assert.True(warrior.dead);
-        Assert.True(snails[0].currentHealth < 74);
+        Assert.InRange(snails.Sum(snail => 74 - snail.currentHealth), 0, warrior.damage);
         Assert.Equal(74, other.currentHealth);
         Assert.All(snails, snail => Assert.Equal(BaseMonster.MonsterState.Run, snail.monsterState));
 
-        // Time stopper: the monsters stand still; when it ends, the stage time is pushed on by its length.
+        // Time stopper: the monsters and the stage time stand still; when it ends, the stage time is pushed on by its length.
         Play.Stage(1, 0, new[] { 3, 4 }, () => PlayerProperties.SetJewel(1));
         game = GameManager.instance;
         gui = GUIManager.instance;
@@ -213,20 +213,22 @@ public class WeaponSpellTests
         Launch.Run("click SpellOneButton", "wait 0.2");
         Assert.Equal(60f, game.currentMana);
         List<Vector3> at = stage.stageMonster.Select(m => m.transform.position).ToList();
+        float gameTime = stage.gameTime;
         Launch.Run("wait 1.5");
         Assert.Equal(at, stage.stageMonster.Select(m => m.transform.position));
+        Assert.Equal(gameTime, stage.gameTime);
         Launch.Run("wait 0.5");
         Assert.Equal(startTime + 2, stage.startTime);
         Assert.NotEqual(at, stage.stageMonster.Take(at.Count).Select(m => m.transform.position));
 
-        // Lightning: the monsters near the spot take its 50, five at a time (charged at the time stopper's 40).
+        // Lightning: the monsters near the spot take its 50, five at a time, for its 35 mana.
         target = Play.Attacker();
         health = target.currentHealth;
         far = stage.stageMonster.Select(m => m.GetComponentInChildren<BaseMonster>())
             .Where(m => m.transform.position.x > 100).ToDictionary(m => m, m => m.currentHealth);
         mana = game.currentMana;
         Launch.Run("click SpellTwoButton", "wait 0.2");
-        Assert.Equal(mana - 40, game.currentMana);
+        Assert.Equal(mana - 35, game.currentMana);
         screen = Camera.main.WorldToScreenPoint(target.transform.position);
         Launch.Run("tap " + screen.x + " " + screen.y, "wait 0.5");
         Assert.InRange(target.currentHealth, health - 45, health - 5);
