@@ -46,8 +46,8 @@ public class ArrowController : MonoBehaviour {
         if (UpgradeController.GetCrossbowSpecialLevel() > 0)
         {
             // Example: damage 20 at 25 percent gives pierceAmount 5 and leaves damage 15. The cast
-            // truncates.
-            pierceAmount = (int)(damage * GameManager.instance.arrowDamagePercent / 100f);
+            // truncates, but at least 1 is taken, so the damage always runs out.
+            pierceAmount = (int)Mathf.Max(1f, damage * GameManager.instance.arrowDamagePercent / 100f);
             damage = damage - pierceAmount;
             if (damage <= 0)
             {

@@ -379,8 +379,7 @@ public class GUIManager : MonoBehaviour
 	{
 		if(spell1.transform.Find("CooldownBG").GetComponent<UISprite>().fillAmount >= 1)
 		{
-			// Mana equal to the cost counts as not enough for enabling the button.
-			if(GameManager.instance.currentMana <= spell1Mana && spell1.GetComponent<UIButton>().normalSprite != "SpellLocked")
+			if(GameManager.instance.currentMana < spell1Mana && spell1.GetComponent<UIButton>().normalSprite != "SpellLocked")
 			{
 				spell1.GetComponent<UIButton>().SetState(UIButtonColor.State.Disabled, true);
 				spell1.GetComponent<BoxCollider>().enabled = false;
@@ -394,7 +393,7 @@ public class GUIManager : MonoBehaviour
 
 		if(spell2.transform.Find("CooldownBG").GetComponent<UISprite>().fillAmount >= 1)
 		{
-			if(GameManager.instance.currentMana <= spell2Mana && spell2.GetComponent<UIButton>().normalSprite != "SpellLocked")
+			if(GameManager.instance.currentMana < spell2Mana && spell2.GetComponent<UIButton>().normalSprite != "SpellLocked")
 			{
 				spell2.GetComponent<UIButton>().SetState(UIButtonColor.State.Disabled, true);
 				spell2.GetComponent<BoxCollider>().enabled = false;
@@ -408,7 +407,7 @@ public class GUIManager : MonoBehaviour
 
 		if(spell3.transform.Find("CooldownBG").GetComponent<UISprite>().fillAmount >= 1)
 		{
-			if(GameManager.instance.currentMana <= spell3Mana && spell3.GetComponent<UIButton>().normalSprite != "SpellLocked")
+			if(GameManager.instance.currentMana < spell3Mana && spell3.GetComponent<UIButton>().normalSprite != "SpellLocked")
 			{
 				spell3.GetComponent<UIButton>().SetState(UIButtonColor.State.Disabled, true);
 				spell3.GetComponent<BoxCollider>().enabled = false;
@@ -962,7 +961,7 @@ public class GUIManager : MonoBehaviour
 			}
 			refillPanel.SetActive(true);
 			// Time is frozen while the refill panel is open; RefillButton and CancelRefillButton
-			// both set it back to 1.
+			// both set it back to the chosen speed.
 			Time.timeScale = 0;
 			GameManager.instance.isGamePaused = true;
 		}
@@ -983,7 +982,7 @@ public class GUIManager : MonoBehaviour
 		PlayerProperties.SetJewel(-1);
 		GameManager.instance.currentMana = GameManager.instance.mana;
 		GameManager.instance.DecreaseMana(0);
-		Time.timeScale = 1;
+		Time.timeScale = currentSpeed;
 		GameManager.instance.isGamePaused = false;
 		refillPanel.SetActive(false);
 		if(spell1Func != null||spell1Func != string.Empty)
@@ -1019,7 +1018,7 @@ public class GUIManager : MonoBehaviour
 
 	public void CancelRefillButton()//Cancel Refill Button
 	{
-		Time.timeScale = 1;
+		Time.timeScale = currentSpeed;
 		GameManager.instance.isGamePaused = false;
 		refillPanel.SetActive(false);
 	}

@@ -343,8 +343,7 @@ public class GameManager : MonoBehaviour
                 CallBanner();
                 GUIManager.instance.victoryStageLabel.text = (stageNumber + 1).ToString();
 
-                // The next stage is saved here, so by the time CallVictoryScreen logs,
-                // GetStageNumber already returns the next stage.
+                // The next stage is saved here; CallVictoryScreen logs the stage played, stageNumber.
                 PlayerProperties.SetStageNumber();
 
                 GPGSManager.instance.IncrementTheWarmUp(monsterKill);
@@ -387,8 +386,8 @@ public class GameManager : MonoBehaviour
     void CallVictoryScreen()
     {
         GUIManager.instance.VictoryMenu("victory");
-        GPGSManager.instance.googleAnalytics.LogScreen(new AppViewHitBuilder().SetScreenName("Stage: " + (PlayerProperties.GetStageNumber() + 1))
-            .SetCustomDimension(PlayerProperties.GetStageNumber() + 1, "Victory Screen"));
+        GPGSManager.instance.googleAnalytics.LogScreen(new AppViewHitBuilder().SetScreenName("Stage: " + (stageNumber + 1))
+            .SetCustomDimension(stageNumber + 1, "Victory Screen"));
     }
 
     void CallDefeatScreen()

@@ -590,9 +590,7 @@ public class InputManager : MonoBehaviour
                 bombList.RemoveAt(0);
             } else
             {
-                // New bombs and their launch point use crossbowPos.position even though the
-                // catapult fires them.
-                GameObject newbomb = Instantiate(bombPrefab, crossbowPos.position, Quaternion.identity) as GameObject;
+                GameObject newbomb = Instantiate(bombPrefab, catapult.position, Quaternion.identity) as GameObject;
                 bomb = newbomb.GetComponent<BombController>();
 
 
@@ -600,7 +598,7 @@ public class InputManager : MonoBehaviour
 
             // The shadow marks the landing spot at z 195.
             bombShadow.transform.position = new Vector3(touchPos.x, touchPos.y, 195f);
-            bomb.ActivateBomb(touchPos, crossbowPos.position, Quaternion.Euler(new Vector3(0f, 180f, 180 - MouseAngle(catapult.position))));
+            bomb.ActivateBomb(touchPos, catapult.position, Quaternion.Euler(new Vector3(0f, 180f, 180 - MouseAngle(catapult.position))));
 
             GameManager.instance.PlayCatapultSFX();
 

@@ -2894,10 +2894,10 @@ public class MainMenuManager : MonoBehaviour {
 				if(i + 1 < WaveCalculator.instance.stageofMonsterNumber.Count - WaveCalculator.instance.stageofMonsterNumber.Count/2)
 				{
 					UIWidget monsterSprite2 = monsterUISprites[WaveCalculator.instance.stageofMonsterNumber[(i * 2) + 1]];
-					monsterSprite2.SetRect(-panelSprite.localSize.x/2,-monsterSprite.localSize.y/2,panelSprite.localSize.x,monsterSprite.localSize.y);
+					monsterSprite2.SetRect(-panelSprite.localSize.x/2,-monsterSprite2.localSize.y/2,panelSprite.localSize.x,monsterSprite2.localSize.y);
 					
 					UIWidget monsterSprite3 = monsterUISprites[WaveCalculator.instance.stageofMonsterNumber[(i +1) * 2]];
-					monsterSprite3.SetRect(-panelSprite.localSize.x/2,-monsterSprite.localSize.y/2,panelSprite.localSize.x,monsterSprite.localSize.y);
+					monsterSprite3.SetRect(-panelSprite.localSize.x/2,-monsterSprite3.localSize.y/2,panelSprite.localSize.x,monsterSprite3.localSize.y);
 				}
 			}
 		}

@@ -339,7 +339,7 @@ public class TutorialManager : MonoBehaviour
 		}
 		yield return new WaitForSeconds(0.3f);
 		tapFinger.SetActive(false);
-		tapFinger.transform.position = spell1.transform.parent.transform.parent.localPosition + spell1.transform.parent.localPosition + spell1.transform.localPosition;
+		tapFinger.transform.localPosition = spell1.transform.parent.transform.parent.localPosition + spell1.transform.parent.localPosition + spell1.transform.localPosition;
 		tapFinger.SetActive (true);
 		yield return new WaitForSeconds(0.3f);
 		StartCoroutine("MoveObject");

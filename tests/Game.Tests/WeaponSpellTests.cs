@@ -110,7 +110,7 @@ public class WeaponSpellTests
             });
             Launch.Run("wait 12");
             InputManager input = InputManager.instance;
-            Vector3 from = weapon == 2 ? input.spellTower.Find("SpawnPoint").position : input.crossbowPos.position;
+            Vector3 from = weapon == 2 ? input.spellTower.Find("SpawnPoint").position : weapon == 1 ? input.catapult.position : input.crossbowPos.position;
             BaseMonster target = Play.Attacker();
             List<string> bars = new List<string> { "MonsterHealthGreenBG" };
             Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position);
