@@ -24,13 +24,7 @@ public static class ComponentsScene
         gui.backgroundGO = new GameObject("backgroundGO").transform;
         gui.uiCam = camera;
         gui.monstersHPPanel = new GameObject("monstersHPPanel");
-        gui.monsterHpBar = Player.BuildPrefab(() =>
-        {
-            GameObject bar = new GameObject("MonsterHpBar");
-            bar.AddComponent<UISlider>();
-            GameScene.Make("Frontground", bar, 0, 0, 0).AddComponent<UISprite>();
-            return bar;
-        });
+        gui.monsterHpBar = GamePrefabs.Build().monsterHpBar;
 
         EnemyCreator creator = new GameObject("EnemyCreator").AddComponent<EnemyCreator>();
         creator.spawnPoints = new Transform[8];
