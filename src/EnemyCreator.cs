@@ -212,10 +212,10 @@ public class EnemyCreator : MonoBehaviour
     // Generate horizontal line enemies
     public IEnumerator HorizontalLineEnemyCreate()
     {
-        int spawnPoint = UnityEngine.Random.Range(0, (int)(spawnPoints.Length));			// find enemy spawn point
+        int spawnPoint = UnityEngine.Random.Range(0, spawnPoints.Length);			// find enemy spawn point
         // The upper bound is exclusive here. Monsters come one per second from the same spawn
         // point.
-        int lineLength = UnityEngine.Random.Range(2, (int)maxLineLength);			// find enemy count in line
+        int lineLength = UnityEngine.Random.Range(2, maxLineLength);			// find enemy count in line
         for (int i = 0; i < (lineLength); i++)												// generate enemies
         {
             CreateEnemyAndBar(0, spawnPoint);

@@ -276,7 +276,7 @@ public class StageManager : MonoBehaviour
             {
                 // Each spawn point's z is pushed back by its index, giving every lane its own
                 // depth.
-                monster.transform.position = spawnPoints[spawnPointNo].transform.position - new Vector3(0, 0, (float)spawnPointNo);
+                monster.transform.position = spawnPoints[spawnPointNo].transform.position - new Vector3(0, 0, spawnPointNo);
             }
             else
             {
@@ -289,7 +289,7 @@ public class StageManager : MonoBehaviour
         else
         {
             //Instantiate monster
-            GameObject monster = Instantiate(monsterList[monsterNo].monsterPrefab, spawnPoints[spawnPointNo].transform.position - new Vector3(0, 0, (float)spawnPointNo), Quaternion.identity) as GameObject;
+            GameObject monster = Instantiate(monsterList[monsterNo].monsterPrefab, spawnPoints[spawnPointNo].transform.position - new Vector3(0, 0, spawnPointNo), Quaternion.identity) as GameObject;
             stageMonster.Add(monster);
             // isCreated marks a fresh instance; reused ones get LoadStats instead.
             monster.transform.GetComponentInChildren<BaseMonster>().isCreated = true;
