@@ -2442,19 +2442,19 @@ public class MainMenuManager : MonoBehaviour {
 	{
 		// Weapon indices are 0 crossbow, 1 catapult and 2 spell tower, matching the switch in
 		// WeaponSelectionLoad.
-		PlayerProperties.SetSelectedWeapon (0);
+		PlayerProperties.SetSelectedWeapon ((int) PlayerProperties.Weapons.Crossbow);
 		WeaponSelectionLoad();
 	}
 	
 	public void CatapultEquipButton()
 	{
-		PlayerProperties.SetSelectedWeapon (1);
+		PlayerProperties.SetSelectedWeapon ((int) PlayerProperties.Weapons.Catapult);
 		WeaponSelectionLoad();
 	}
 	
 	public void SpellTowerEquipButton()
 	{
-		PlayerProperties.SetSelectedWeapon (2);
+		PlayerProperties.SetSelectedWeapon ((int) PlayerProperties.Weapons.Tower);
 		WeaponSelectionLoad();
 	}
 	#endregion
@@ -2497,7 +2497,7 @@ public class MainMenuManager : MonoBehaviour {
 		// Any other stored index leaves every button sprite as it was.
 		switch (PlayerProperties.GetSelectedWeapon())
 		{
-			case 0:		
+			case (int) PlayerProperties.Weapons.Crossbow:		
 				crossbowSprite.spriteName	= "WeaponSelectSelectedBG";
 				crossbowButton.normalSprite	= "WeaponSelectSelectedBG";
 				crossbowButton.pressedSprite= "WeaponSelectSelectedBG";
@@ -2507,7 +2507,7 @@ public class MainMenuManager : MonoBehaviour {
 				spellTowerButton.pressedSprite= "WeaponSelectNormalBG";
 			break;
 			
-			case 1:	
+			case (int) PlayerProperties.Weapons.Catapult:	
 				crossbowButton.normalSprite	= "WeaponSelectNormalBG";
 				crossbowButton.pressedSprite= "WeaponSelectNormalBG";
 				catapultSprite.spriteName	= "WeaponSelectSelectedBG";
@@ -2517,7 +2517,7 @@ public class MainMenuManager : MonoBehaviour {
 				spellTowerButton.pressedSprite= "WeaponSelectNormalBG";
 			break;
 			
-			case 2:	
+			case (int) PlayerProperties.Weapons.Tower:	
 				crossbowButton.normalSprite	= "WeaponSelectNormalBG";
 				crossbowButton.pressedSprite= "WeaponSelectNormalBG";
 				catapultButton.normalSprite	= "WeaponSelectNormalBG";
