@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 20: ads at the end of a stage by the remote switches, and never after no-ads.</summary>
+/// <summary>Ads at the end of a stage by the remote switches, and never after no-ads.</summary>
 public class AdsTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 14: the castle's health, mana, looks, towers and lava follow its upgrades.</summary>
+/// <summary>The castle's health, mana, looks, towers and lava follow its upgrades.</summary>
 public class CastleTests
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 22: the other components do what their code says, in the game's scenes (CameraStrech,
+/// The other components do what their code says, in the game's scenes (CameraStrech,
 /// LavaController with BubbleSound) or in the host's Components scene (EnemyCreator with MonsterOne,
 /// MonsterThree and TestMove, FlashObject).
 /// </summary>

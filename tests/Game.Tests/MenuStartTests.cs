@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 1, 3 and 5 through the MainMenu scene: the launch, the player name, selection and start.</summary>
+/// <summary>The launch, the player name, selection and start, through the MainMenu scene.</summary>
 public class MenuStartTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Main menu jobs 2, 4, 6, 7, 8, 9 and 10, typed into the host's MainMenu scene.</summary>
+/// <summary>The main menu's settings, upgrades, market, rate prompt, Play Games, tutorials and other buttons, typed into the host's MainMenu scene.</summary>
 public class MenuTests
 {
     static void Shows(string shown, params string[] lines)

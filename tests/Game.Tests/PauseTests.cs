@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 17: pause, resume, speed and the sound buttons in game; none of pause, Escape and speed on stage 0.</summary>
+/// <summary>Pause, resume, speed and the sound buttons in game; none of pause, Escape and speed on stage 0.</summary>
 public class PauseTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 21: progress is kept across starts, and the saving rules it rests on.</summary>
+/// <summary>Progress is kept across starts, and the saving rules it rests on.</summary>
 public class ProgressTests
 {
     [Fact]

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 19: the remote settings come from the server stand-in through http_proxy, are saved and used;
+/// The remote settings come from the server stand-in through http_proxy, are saved and used;
 /// a failed answer keeps the saved values; the launch counter of the rate prompt. HttpClient reads
 /// http_proxy once per process, so the host runs as a child process for these.
 /// </summary>

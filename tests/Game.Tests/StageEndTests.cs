@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 15 and 16: the end of a stage and the bosses; the victory check, coins, gems and XP.</summary>
+/// <summary>The end of a stage and the bosses; the victory check, coins, gems and XP.</summary>
 public class StageEndTests
 {
     [Fact]

@@ -2,8 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 2 (a monster walks and an arrow hurts it), job 11 (a stage plays) and job 18 (the
-/// first-stage tutorial), through the host's Game scene.</summary>
+/// <summary>A monster walks and an arrow hurts it, a stage plays, and the first-stage tutorial, through the host's Game scene.</summary>
 public class StageTests
 {
     [Fact]

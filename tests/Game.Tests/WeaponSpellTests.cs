@@ -91,7 +91,7 @@ static class Play
     }
 }
 
-/// <summary>Jobs 12 (weapons) and 13 (spells), and the hit and mana rules they rest on.</summary>
+/// <summary>Weapons and spells, and the hit and mana rules they rest on.</summary>
 public class WeaponSpellTests
 {
     [Fact]
